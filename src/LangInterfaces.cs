@@ -32,6 +32,11 @@ namespace VALRELIO.Services.Lang
         bool IsDefaultWorkLang { get; set; }
     }
 
+    public interface ILanguageInfo
+    {
+        int LangID { get; set; }
+    }
+
     /// <summary>
     /// The Domain* members act on the manager's own ResourceDomainID, so no domain argument is
     /// passed.
