@@ -136,7 +136,7 @@ namespace VALRELIO.Services.Lang
 
         private static string _getWebRelDirFullPath(string relDir)
         {
-            return Path.Combine(Configuration.WebSiteAppDomainBaseDirectory, relDir);
+            return Path.Combine(Configuration.WebSiteAppDomainBaseDirectory, relDir.TrimStart('\\', '/'));
         }
 
         /// <summary>
