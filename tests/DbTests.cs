@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using VALRELIO.Runtime.Common.Context;
 using VALRELIO.Services.GSqlWraper;
 using VALRELIO.Services.Lang;
 using VALRELIO.Services.Lang.Model;
@@ -11,7 +10,7 @@ using Xunit;
 
 namespace LangTests
 {
-    public class DbTests
+    public class DbTests : GuestInWorkLanguage
     {
         /// <summary>
         /// A new database from the schema that ships with the service (app.config points LiteDB at it).
@@ -21,12 +20,6 @@ namespace LangTests
             string site = AppDomain.CurrentDomain.BaseDirectory;
             File.Delete(Path.Combine(site, "lang.db"));
             LiteDB.ExecuteNonQuery(File.ReadAllText(Path.Combine(site, "Schema.sql")), null);
-        }
-
-        public DbTests()
-        {
-            DataContextManager.SessionContext = null;
-            LangContext.SetCurrentUserPreferenceLanguageID(2052);
         }
 
         private static void Insert(IDbResourceManager manager, int langID, string domain, string stringID, string value)

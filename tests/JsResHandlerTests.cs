@@ -1,17 +1,14 @@
 using System.IO;
 using System.Web;
-using VALRELIO.Runtime.Common.Context;
 using VALRELIO.Services.Lang;
 using Xunit;
 
 namespace LangTests
 {
-    public class JsResHandlerTests
+    public class JsResHandlerTests : GuestInWorkLanguage
     {
         private static HttpContext Get(string query)
         {
-            DataContextManager.SessionContext = null;
-            LangContext.SetCurrentUserPreferenceLanguageID(2052);
             HttpContext context = new HttpContext(new HttpRequest("JsRes.axd", "http://localhost/JsRes.axd", query),
                                                   new HttpResponse(new StringWriter()));
             new JsResHandler().ProcessRequest(context);

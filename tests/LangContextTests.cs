@@ -12,14 +12,8 @@ using Xunit;
 
 namespace LangTests
 {
-    public class LangContextTests
+    public class LangContextTests : GuestInWorkLanguage
     {
-        public LangContextTests()
-        {
-            DataContextManager.SessionContext = null;
-            LangContext.SetCurrentUserPreferenceLanguageID(2052);
-        }
-
         [Fact]
         public void ConfigurationFindsBizConfigAndListsResourceNamesOfEveryRoot()
         {

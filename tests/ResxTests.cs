@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using VALRELIO.Runtime.Common.Context;
 using VALRELIO.Runtime.Core;
 using VALRELIO.Services.Lang;
 using VALRELIO.Services.Lang.Runtime;
@@ -8,14 +7,8 @@ using Xunit;
 
 namespace LangTests
 {
-    public class ResxTests
+    public class ResxTests : GuestInWorkLanguage
     {
-        public ResxTests()
-        {
-            DataContextManager.SessionContext = null;
-            LangContext.SetCurrentUserPreferenceLanguageID(2052);
-        }
-
         [Fact]
         public void StringsComeFromUserBeforeSystemAndCultureBeforeNeutral()
         {
