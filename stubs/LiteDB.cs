@@ -31,9 +31,12 @@ namespace VALRELIO.Services.GSqlWraper
 
     public static class LiteDB
     {
+        // Read once: ASP.NET restarts the application when web.config changes.
+        private static readonly string _connectionString = ConfigurationManager.AppSettings["LiteDB"];
+
         private static T _execute<T>(string sql, Action<LiteDBParameters> parameters, Func<SqliteCommand, T> run)
         {
-            using (SqliteConnection connection = new SqliteConnection(ConfigurationManager.AppSettings["LiteDB"]))
+            using (SqliteConnection connection = new SqliteConnection(_connectionString))
             using (SqliteCommand command = new SqliteCommand(sql, connection))
             {
                 if (parameters != null)

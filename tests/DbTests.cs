@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Linq;
 using VALRELIO.Services.GSqlWraper;
 using VALRELIO.Services.Lang;
@@ -12,16 +10,6 @@ namespace LangTests
 {
     public class DbTests : GuestInWorkLanguage
     {
-        /// <summary>
-        /// A new database from the schema that ships with the service (app.config points LiteDB at it).
-        /// </summary>
-        static DbTests()
-        {
-            string site = AppDomain.CurrentDomain.BaseDirectory;
-            File.Delete(Path.Combine(site, "lang.db"));
-            LiteDB.ExecuteNonQuery(File.ReadAllText(Path.Combine(site, "Schema.sql")), null);
-        }
-
         private static void Insert(IDbResourceManager manager, int langID, string domain, string stringID, string value)
         {
             Assert.True(manager.Insert(LangFactory.GetNewResourceStringInfo(langID, domain, stringID, value)));

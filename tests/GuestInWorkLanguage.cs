@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using VALRELIO.Runtime.Common.Context;
+using VALRELIO.Services.GSqlWraper;
 using VALRELIO.Services.Lang;
 
 namespace LangTests
@@ -8,6 +11,18 @@ namespace LangTests
     /// </summary>
     public abstract class GuestInWorkLanguage
     {
+        /// <summary>
+        /// A new database from the schema that ships with the service (app.config points LiteDB at
+        /// it), made before any test runs: once a test has made an HttpContext, Mono's System.Web
+        /// no longer reads app.config's appSettings, so LiteDB must have read its setting by then.
+        /// </summary>
+        static GuestInWorkLanguage()
+        {
+            string site = AppDomain.CurrentDomain.BaseDirectory;
+            File.Delete(Path.Combine(site, "lang.db"));
+            LiteDB.ExecuteNonQuery(File.ReadAllText(Path.Combine(site, "Schema.sql")), null);
+        }
+
         protected GuestInWorkLanguage()
         {
             DataContextManager.SessionContext = null;
