@@ -41,12 +41,14 @@ namespace LangTests
                 new ResourceStringInfo { LangResDomainID = "Batch", StringID = "B", LangID = 1033, ResValue = "b" }
             };
             Assert.True(manager.BatchInsert(list));
+            Insert(manager, 1033, "Other", "B", "other");
 
             list[1].ResValue = "b2";
             Assert.True(manager.BatchUpdate(list));
 
             Assert.Equal(new[] { "a", "b2" }, manager.GetResources("Batch", 1033).Select(r => r.ResValue).OrderBy(v => v));
             Assert.Equal("b2", manager.GetString("Batch", "B", 1033));
+            Assert.Equal("other", manager.GetString("Other", "B", 1033));
         }
 
         [Fact]

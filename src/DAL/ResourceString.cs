@@ -63,8 +63,7 @@ namespace VALRELIO.Services.Lang.DAL
         }
 
         /// <summary>
-        /// The WHERE clause has no domain condition, so a string ID and language pair is updated in
-        /// every resource domain.
+        /// Each item updates its own row: domain, string ID and language.
         /// </summary>
         public bool BatchUpdate(List<ResourceStringInfo> list)
         {
@@ -72,7 +71,7 @@ namespace VALRELIO.Services.Lang.DAL
             for (int i = 0; i < list.Count; i++)
             {
                 sql.AppendFormat(
-                    @"UPDATE  T_LANG_RESSTRING  SET  F_VALUE  = :F_VALUE{0}, F_DESC  = :F_DESC{0} WHERE F_STRINGID=:F_STRINGID{0} and F_LANG_ID=:F_LANG_ID{0};",
+                    @"UPDATE  T_LANG_RESSTRING  SET  F_VALUE  = :F_VALUE{0}, F_DESC  = :F_DESC{0} WHERE F_RESDOMAIN_ID=:F_RESDOMAIN_ID{0} and F_STRINGID=:F_STRINGID{0} and F_LANG_ID=:F_LANG_ID{0};",
                     i);
 
             }
@@ -81,6 +80,7 @@ namespace VALRELIO.Services.Lang.DAL
             {
                 for (int i = 0; i < list.Count; i++)
                 {
+                    p.AddWithValue("F_RESDOMAIN_ID" + i, DbType.String, list[i].LangResDomainID);
                     p.AddWithValue("F_STRINGID" + i, DbType.String, list[i].StringID);
                     p.AddWithValue("F_LANG_ID" + i, DbType.String, list[i].LangID.ToString());
                     p.AddWithValue("F_VALUE" + i, DbType.String, list[i].ResValue);
