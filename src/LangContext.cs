@@ -153,9 +153,8 @@ namespace VALRELIO.Services.Lang
 
         /// <summary>
         /// Parses a comma-separated list from the system/language node, such as "zh-CN,en-US". The
-        /// first entry becomes the default work language. Entries are not trimmed, so a space after
-        /// a comma ends up in the culture name. An unknown name makes the CultureInfo constructor
-        /// throw.
+        /// first entry becomes the default work language. Entries are trimmed, so "zh-CN, en-US"
+        /// works too. An unknown name makes the CultureInfo constructor throw.
         /// </summary>
         private static List<ILanguage> _getSystemLanguageListFromConfig()
         {
@@ -175,7 +174,7 @@ namespace VALRELIO.Services.Lang
                     throw new Exception("/system/language node not found in " + Configuration.ConfigFileName);
                 }
 
-                string[] langArr = e.InnerText.Split(new char[] { ',' });
+                string[] langArr = e.InnerText.Split(new char[] { ',' }).Select(l => l.Trim()).ToArray();
                 foreach (string lang in langArr)
                 {
                     CultureInfo langInfo = new System.Globalization.CultureInfo(lang);
@@ -206,13 +205,14 @@ namespace VALRELIO.Services.Lang
         }
 
         /// <summary>
-        /// Replaces the list with a copy of langList. It clears the old list first, so anyone still
-        /// holding the old list sees it empty.
+        /// Replaces the list with a copy of langList, which may be the current list itself. Then it
+        /// clears the old list, so anyone still holding the old list sees it empty.
         /// </summary>
         public static void SetSystemLanguageList(List<ILanguage> langList)
         {
-            _systemLanguageList.Clear();
+            List<ILanguage> oldList = _systemLanguageList;
             _systemLanguageList = new List<ILanguage>(langList);
+            oldList.Clear();
         }
 
         /// <summary>

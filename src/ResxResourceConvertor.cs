@@ -97,7 +97,7 @@ namespace VALRELIO.Services.Lang
                 throw new Exception("/system/language node not found in " + Configuration.ConfigFileName);
             }
 
-            string[] langArr = e.InnerText.Split(new char[] { ',' });
+            string[] langArr = e.InnerText.Split(new char[] { ',' }).Select(l => l.Trim()).ToArray();
             foreach (string lang in langArr)
             {
                 CultureInfo langInfo = new System.Globalization.CultureInfo(lang);

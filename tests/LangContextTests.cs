@@ -26,8 +26,12 @@ namespace LangTests
         [Fact]
         public void SystemLanguagesComeFromConfigAndTheFirstIsTheWorkLanguage()
         {
+            // The example's biz.config lists "zh-CN, en-US", with a space after the comma.
             Assert.Equal(new[] { "zh-CN", "en-US" }, LangContext.SystemLanguageList.Select(l => l.SimpleName));
             Assert.Equal(2052, LangContext.SystemWorkLanguageID);
+
+            LangContext.SetSystemLanguageList(LangContext.SystemLanguageList);
+            Assert.Equal(new[] { "zh-CN", "en-US" }, LangContext.SystemLanguageList.Select(l => l.SimpleName));
         }
 
         [Fact]
