@@ -125,9 +125,9 @@ namespace VALRELIO.Services.Lang
         }
 
         /// <summary>
-        /// Writes one "prefix+key = \"value\";" line per resx key. Values are inserted unescaped.
-        /// An empty prefix becomes "var " plus the resource name with dots changed to underscores,
-        /// e.g. "var App_Res_".
+        /// Writes one "prefix+key = \"value\";" line per resx key, the value escaped as a JavaScript
+        /// string. An empty prefix becomes "var " plus the resource name with dots changed to
+        /// underscores, e.g. "var App_Res_".
         /// </summary>
         private static string GetResxJsText(int langid, string assemblyResourceName, string varStart)
         {
@@ -154,14 +154,14 @@ namespace VALRELIO.Services.Lang
                 {
                     value = "";
                 }
-                sJContext.Append(varBegin + enumGerenal.Key.ToString() + " = \"" + value + "\";\r\n");
+                sJContext.Append(varBegin + enumGerenal.Key.ToString() + " = \"" + HttpUtility.JavaScriptStringEncode(value) + "\";\r\n");
             }
             return sJContext.ToString();
         }
 
         /// <summary>
         /// Builds one object literal assigned to jsonVarName. The flag puts a comma before every
-        /// entry except the first. Keys and values are written without escaping.
+        /// entry except the first. Keys are written as they are, values escaped as JavaScript strings.
         /// </summary>
         private static string GetResxJsJsonText(int langid, string assemblyResourceName, string jsonVarName)
         {
@@ -191,7 +191,7 @@ namespace VALRELIO.Services.Lang
                 {
                     value = "";
                 }
-                sJContext.Append(enumGerenal.Key.ToString() + " : \"" + value.ToString() + "\"");
+                sJContext.Append(enumGerenal.Key.ToString() + " : \"" + HttpUtility.JavaScriptStringEncode(value) + "\"");
                 
                 if (first == false)
                 {
