@@ -207,12 +207,12 @@ namespace VALRELIO.Services.Lang
                     // not there.
                     if (info.Name.Equals("ConsoleService", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        // _baseDirectory is set before the existence check, so if that check
-                        // throws, the next call returns this unchecked path.
-                        _baseDirectory = Path.Combine(info.Parent.Parent.FullName,
+                        // Kept only once the folder is found, so every read throws until it is.
+                        string _webDir = Path.Combine(info.Parent.Parent.FullName,
                                                       "applications\\valrelio-default\\Web");
-                        if (Directory.Exists(_baseDirectory))
+                        if (Directory.Exists(_webDir))
                         {
+                            _baseDirectory = _webDir;
                             return _baseDirectory;
                         }
                         throw new Exception("RES多语言资源文件寻找web站点根目录错误!");
@@ -306,7 +306,8 @@ namespace VALRELIO.Services.Lang
                     List<string> _fileDirs = FindResxDirectory();
                     string _relDir = "Resource\\System\\";
 
-                    _fileNameList = new List<string>();
+                    // Filled before it is shared, so a concurrent first read never sees a partial list.
+                    List<string> _names = new List<string>();
                     foreach (string _fileDir in _fileDirs)
                     {
                         string _dir = Path.Combine(_fileDir, _relDir);
@@ -324,14 +325,15 @@ namespace VALRELIO.Services.Lang
                                     string _resname =
                                         Path.GetFileNameWithoutExtension(
                                             Path.GetFileNameWithoutExtension(_fileInfo.Name));
-                                    if (!_fileNameList.Exists(f => f == _resname))
+                                    if (!_names.Exists(f => f == _resname))
                                     {
-                                        _fileNameList.Add(_resname);
+                                        _names.Add(_resname);
                                     }
                                 }
                             }
                         }
                     }
+                    _fileNameList = _names;
                 }
                 return _fileNameList;
             }
