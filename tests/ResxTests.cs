@@ -44,9 +44,10 @@ namespace LangTests
             string common = File.ReadAllText(Path.Combine(dir, "Common.zh-CN.js"));
             Assert.StartsWith("Ext.ns(\"VALRELIO.Res.Common\");\r\nVALRELIO.Res.Common = {\r\n", common);
             Assert.Contains(",\r\nTitle : \"VALRELIO\"", common);
-            Assert.Contains("Save : \"Save\"", File.ReadAllText(Path.Combine(dir, "Common.en-US.js")));
+            string english = File.ReadAllText(Path.Combine(dir, "Common.en-US.js"));
+            Assert.Contains("Save : \"Save\"", english);
             // Quotes, backslashes and line breaks in values are escaped in both forms.
-            Assert.Contains("Confirm : \"Save \\\"{0}\\\"?\"", File.ReadAllText(Path.Combine(dir, "Common.en-US.js")));
+            Assert.Contains("Confirm : \"Save \\\"{0}\\\"?\"", english);
             Assert.Contains("var res_Path = \"Save to \\\"C:\\\\Data\\\"\\nnow\";\r\n", File.ReadAllText(Path.Combine(dir, "LangTests.zh-CN.js")));
             Assert.Equal("var res_PageSize = \"Per page\";\r\n", File.ReadAllText(Path.Combine(dir, "Grid.en-US.js")));
             Assert.Equal("var res_Home = \"首页\";\r\n", File.ReadAllText(Path.Combine(dir, "Menu.en-US.js")));
