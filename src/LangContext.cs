@@ -216,10 +216,10 @@ namespace VALRELIO.Services.Lang
         }
 
         /// <summary>
-        /// Not a session ID. It is the hash of the client IP, so guests behind one address share a
-        /// preference. With no request, every guest shares the key "-1".
+        /// The hash of the client IP, so guests behind one address share a preference. With no
+        /// request, every guest shares the key "-1".
         /// </summary>
-        private static string _currentUserAspNetSession
+        private static string _currentGuestAddressKey
         {
             get
             {
@@ -238,7 +238,7 @@ namespace VALRELIO.Services.Lang
         /// </summary>
         private static void SetGuestUserPreferenceLanguageID(int langID)
         {
-            string key = CACHE_VALRELIO_GUEST_USER_PREFEERENCE_LANGUAGE_ID + _currentUserAspNetSession;
+            string key = CACHE_VALRELIO_GUEST_USER_PREFEERENCE_LANGUAGE_ID + _currentGuestAddressKey;
             if (MemoryCache.Default.Contains(key))
             {
                 MemoryCache.Default.Remove(key);
@@ -255,7 +255,7 @@ namespace VALRELIO.Services.Lang
         /// </summary>
         private static int GetGuestUserPreferenceLanguageID()
         {
-            string key = CACHE_VALRELIO_GUEST_USER_PREFEERENCE_LANGUAGE_ID + _currentUserAspNetSession;
+            string key = CACHE_VALRELIO_GUEST_USER_PREFEERENCE_LANGUAGE_ID + _currentGuestAddressKey;
             if (MemoryCache.Default.Contains(key))
             {
                 CacheItem retEntry = MemoryCache.Default.GetCacheItem(key);
