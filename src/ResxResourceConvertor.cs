@@ -179,10 +179,10 @@ namespace VALRELIO.Services.Lang
             sJContext.Append(jsonVarName + " = {\r\n");
 
             // False until the first entry is written.
-            bool first = false;
+            bool entryWritten = false;
             while (enumGerenal.MoveNext())
             {
-                if (first)
+                if (entryWritten)
                 {
                     sJContext.Append(",\r\n");
                 }
@@ -193,9 +193,9 @@ namespace VALRELIO.Services.Lang
                 }
                 sJContext.Append(enumGerenal.Key.ToString() + " : \"" + HttpUtility.JavaScriptStringEncode(value) + "\"");
                 
-                if (first == false)
+                if (entryWritten == false)
                 {
-                    first = true;
+                    entryWritten = true;
                 }
             }
 
