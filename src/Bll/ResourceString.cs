@@ -54,8 +54,7 @@ namespace VALRELIO.Services.Lang.Bll
 
         public System.Collections.Generic.List<ResourceStringInfo> GetResources(string resDomainID, int langID)
         {
-            List<ResourceStringInfo> list = langDAL.GetListLanguageInfo(resDomainID, langID);
-            return list;
+            return langDAL.GetListLanguageInfo(resDomainID, langID);
         }
 
         public bool Insert(IDbResourceStringInfo info)

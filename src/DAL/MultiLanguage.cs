@@ -18,9 +18,7 @@ namespace VALRELIO.Services.Lang.DAL
         public List<MultiLanguageInfo> GetListMutiLanguageInfo()
         {
             const string sql = "SELECT F_LANG_ID, F_ENGLISH_NAME, F_NATIVE_NAME, F_SIMPLE_NAME, F_IS_WORK_LANG FROM T_LANG_LIST";
-            List<MultiLanguageInfo> list =
-                LiteDB.ExecuteAndGetInstanceList<MultiLanguageInfo>(sql, GetInfoByReader);
-            return list;
+            return LiteDB.ExecuteAndGetInstanceList<MultiLanguageInfo>(sql, GetInfoByReader);
         }
 
         private void GetInfoByReader(IDataReader dr, MultiLanguageInfo info)

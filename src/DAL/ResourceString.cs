@@ -126,14 +126,12 @@ namespace VALRELIO.Services.Lang.DAL
             string sql = @"SELECT  F_RESDOMAIN_ID  , F_STRINGID , F_LANG_ID , F_VALUE , F_DESC , F_DEFAULT_VAULE , F_DEFAULT_DESC  FROM   T_LANG_RESSTRING  where F_RESDOMAIN_ID=:F_RESDOMAIN_ID and F_STRINGID=:F_STRINGID and F_LANG_ID=:F_LANG_ID";
             // Returns whatever ExecuteAndGetInstance gives when no row matches; the callers pass
             // that on unchanged.
-            ResourceStringInfo info = LiteDB.ExecuteAndGetInstance<ResourceStringInfo>(sql, GetInfoByReader, p =>
+            return LiteDB.ExecuteAndGetInstance<ResourceStringInfo>(sql, GetInfoByReader, p =>
             {
                 p.AddWithValue("F_RESDOMAIN_ID", DbType.String, resDomainID);
                 p.AddWithValue("F_STRINGID", DbType.String, stringID);
                 p.AddWithValue("F_LANG_ID", DbType.String, langID.ToString());
             });
-
-            return info;
         }
 
         /// <summary>
@@ -155,13 +153,11 @@ namespace VALRELIO.Services.Lang.DAL
         {
 
             string sql = @"SELECT  F_RESDOMAIN_ID  , F_STRINGID , F_LANG_ID , F_VALUE , F_DESC , F_DEFAULT_VAULE , F_DEFAULT_DESC  FROM   T_LANG_RESSTRING  where F_RESDOMAIN_ID=:F_RESDOMAIN_ID and  F_LANG_ID=:F_LANG_ID";
-            List<ResourceStringInfo> list = LiteDB.ExecuteAndGetInstanceList<ResourceStringInfo>(sql, GetInfoByReader, p =>
+            return LiteDB.ExecuteAndGetInstanceList<ResourceStringInfo>(sql, GetInfoByReader, p =>
             {
                 p.AddWithValue("F_RESDOMAIN_ID", DbType.String, resDomainID);
                 p.AddWithValue("F_LANG_ID", DbType.String, langID.ToString());
             });
-
-            return list;
         }
 
         public bool Delete(string resDomainID, string stringID)
