@@ -67,7 +67,7 @@ namespace VALRELIO.Services.Lang
                 }
             }
 
-            string _theConfigDir = ConfigurationManager.AppSettings["config"] ?? ""; ;
+            string _theConfigDir = ConfigurationManager.AppSettings["config"] ?? "";
 
             _theFileName = Path.Combine(WebSiteAppDomainBaseDirectory, _theConfigDir, BIZ_CONFIG_FILE);
             if (File.Exists(_theFileName))
